@@ -25,5 +25,6 @@ public class AnswerButton : MonoBehaviour
 
     public void HandleClick()
     {
+        gameController.CheckQuestion();
     }
 }

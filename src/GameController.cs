@@ -97,6 +97,12 @@ public class GameController : MonoBehaviour
     {
         if (playMode == PlayMode.PracticTest)
         {
+            // Shown first: GetComponentInChildren finds nothing in an inactive button.
+            btnAnsweredRight.gameObject.SetActive(true);
+            btnAnsweredWrong.gameObject.SetActive(true);
+            btnTimer.gameObject.SetActive(false);
+            btnNext.gameObject.SetActive(true);
+            btnPrev.gameObject.SetActive(true);
             txtQuestion.text = data.questionData[questionIndex].TxtQuestion;
 
             int i = 0;
@@ -110,15 +116,14 @@ public class GameController : MonoBehaviour
             txtQuestionCounter.text = (questionIndex + 1) + "/" + data.questionData.Length;
             btnAnsweredRight.GetComponentInChildren<Text>().text = correctCounter.ToString();
             btnAnsweredWrong.GetComponentInChildren<Text>().text = incorrectCounter.ToString();
-
-            btnAnsweredRight.gameObject.SetActive(true);
-            btnAnsweredWrong.gameObject.SetActive(true);
-            btnTimer.gameObject.SetActive(false);
-            btnNext.gameObject.SetActive(true);
-            btnPrev.gameObject.SetActive(true);
         }
         else if (playMode == PlayMode.TimedQuiz)
         {
+            btnAnsweredRight.gameObject.SetActive(false);
+            btnAnsweredWrong.gameObject.SetActive(false);
+            btnTimer.gameObject.SetActive(true);
+            btnNext.gameObject.SetActive(false);
+            btnPrev.gameObject.SetActive(false);
             txtQuestionCounter.text = (questionIndex + 1) + "/20";
             txtQuestion.text = timedQuizQuestions[questionIndex].TxtQuestion;
 
@@ -137,12 +142,6 @@ public class GameController : MonoBehaviour
             int sec = (int)(timeLeft % 60);
             int min = ((int)(timeLeft / 60))%60;
             btnTimer.GetComponentInChildren<Text>().text = string.Format("{0:00}:{1:00}", min, sec);
-
-            btnAnsweredRight.gameObject.SetActive(false);
-            btnAnsweredWrong.gameObject.SetActive(false);
-            btnTimer.gameObject.SetActive(true);
-            btnNext.gameObject.SetActive(false);
-            btnPrev.gameObject.SetActive(false);
         }
     }
 

@@ -41,6 +41,8 @@ public class HomeScene : MonoBehaviour
 		if(dataController.dataResults.FirstTime) {
 			UIStart.SetActive(true);
 		}
+
+		GoToScreen();
 	}
 
 	public void GetCurrentScreen() {
