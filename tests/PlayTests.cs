@@ -142,7 +142,9 @@ public class PlayTests
 
         player.Do("tap btnQuit");
         Assert.Contains("HandleInterstitialClosed event received", player.Log);
-        Assert.True(Object.FindObjectOfType<AdmobAds>().interstitialLoaded);
+        AdmobAds ads = Object.FindObjectOfType<AdmobAds>();
+        Assert.True(ads.interstitialShowed);
+        Assert.True(ads.interstitialLoaded);
         Assert.Equal(2, player.Log.Split("HandleInterstitialLoaded").Length - 1);
     }
 
