@@ -84,7 +84,7 @@ public class Game
     private void Tap(string name)
     {
         Button button = Engine.roots.SelectMany(root => root.GetComponentsInChildren<Button>())
-            .FirstOrDefault(b => PathOf(b.transform) == name || PathOf(b.transform).EndsWith("/" + name));
+            .FirstOrDefault(b => ("/" + PathOf(b.transform)).EndsWith("/" + name));
         if (button == null)
         {
             Console.WriteLine("Nothing to tap: " + name);
