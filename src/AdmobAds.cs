@@ -50,7 +50,12 @@ public class AdmobAds : MonoBehaviour
     public void RequestBanner()
     {
         string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
-        // Each call creates a new bottom SmartBanner view and stores it in bannerView.
+        // Each call destroys the last banner view, then creates a new bottom SmartBanner view and
+        // stores it in bannerView.
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
         bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
         // Called when an ad request has successfully loaded.
@@ -144,10 +149,14 @@ public class AdmobAds : MonoBehaviour
 
     public void ShowInterstitial()
     {
-        // With no ad loaded, this only logs. No request is started here.
+        // With no ad loaded after a failed load, this requests one for the next show.
         if (interstitial.IsLoaded())
         {
             interstitial.Show();
+        }
+        else if (!interstitialLoaded)
+        {
+            RequestInterstitial();
         }
 
         Debug.Log("ShowInterstitial() Called");
@@ -172,8 +181,8 @@ public class AdmobAds : MonoBehaviour
         Debug.Log("HandleInterstitialFailedToLoad event received with message: "
                             + args.Message);
         interstitialLoaded = false;
-        // Same immediate re-request as the banner failure handler.
-        RequestInterstitial();
+        // The failed ad is destroyed. ShowInterstitial requests the next one.
+        DestroyInterstitial();
     }
 
     public void HandleInterstitialOpening(object sender, System.EventArgs args)

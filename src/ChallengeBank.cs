@@ -65,8 +65,10 @@ public class ChallengeBank : MonoBehaviour
                 btn.GetComponentInChildren<Image>().color = new Color32(46, 204, 113, 255);
                 audioSource.clip = Resources.Load("SFX/Correct", typeof(AudioClip)) as AudioClip;
                 audioSource.Play();
-                // After removal, the following question shifts down into questionIndex.
+                // After removal, the following question shifts down into questionIndex, so the index
+                // steps back for NextQuestion to land on it.
                 missedQuestions.RemoveAt(questionIndex);
+                questionIndex--;
             }
             else
             {

@@ -76,9 +76,8 @@ public class GameController : MonoBehaviour
 
 
         System.Random r = new System.Random(); //To get random value
-        // Takes the first 20 questions, then orders them by random keys. The order varies but the
-        // set is always the same first 20, or fewer if the data is shorter.
-        timedQuizQuestions = data.questionData.Take(20).OrderBy(x => r.Next()).ToArray();
+        // Orders the whole bank by random keys, then takes 20, or fewer if the data is shorter.
+        timedQuizQuestions = data.questionData.OrderBy(x => r.Next()).Take(20).ToArray();
 
 
         // Cut to 50 characters plus "...". For example, 80 characters become 53.
@@ -136,6 +135,12 @@ public class GameController : MonoBehaviour
 
             //Timer Test Mode
             timeLeft = timeLeft - Time.deltaTime;
+            // Time is up: the clock stays at 00:00 and the answers close.
+            if (timeLeft <= 0)
+            {
+                timeLeft = 0;
+                DisableButtons();
+            }
 
             // For example, 1799.5 gives sec 59 and min 29, shown as "29:59". Starting at 30
             // minutes, min never reaches the %60 wrap.
@@ -282,19 +287,22 @@ public class GameController : MonoBehaviour
     //Prev Question
     public void PrevQuestion()
     {
+        // The first question has nothing before it.
+        if (questionIndex <= 0)
+        {
+            btnPrev.interactable = false;
+            return;
+        }
         questionIndex--;
         // Going back re-enables Next, since a later question was already reached.
         btnNext.interactable = true;
-        // Reaching index 0 disables Prev and skips the sound and button reset.
+        // Reaching index 0 disables Prev.
         if (questionIndex <= 0)
         {
             btnPrev.interactable = false;
         }
-        else
-        {
-            audioSource.clip = Resources.Load("SFX/btnPrev", typeof(AudioClip)) as AudioClip;
-            audioSource.Play();
-            SetButtonsToDefault();
-        }
+        audioSource.clip = Resources.Load("SFX/btnPrev", typeof(AudioClip)) as AudioClip;
+        audioSource.Play();
+        SetButtonsToDefault();
     }
 }

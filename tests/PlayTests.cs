@@ -84,7 +84,8 @@ public class PlayTests
     [Fact]
     public void TimedQuizShufflesTwentyQuestionsAndRunsAClock()
     {
-        Player player = new Player();
+        Player player = new Player(game => game.Data.questionData = game.Data.questionData
+            .Concat(game.Data.questionData.Select(q => new QuestionData("Again: " + q.TxtQuestion, q.Answers))).ToArray());
         string screen = player.Do("swipe next", "tap btnStart", "tap btnTimed");
         Assert.Contains("btnTimer/Text: 29:59", screen);
         Assert.DoesNotContain("btnNext", screen);
@@ -93,11 +94,15 @@ public class PlayTests
         for (int i = 0; i < 20; i++)
         {
             Assert.Contains("txtQuestionCounter: " + (i + 1) + "/20", player.Screen);
-            seen[i] = player.Game.Data.questionData.First(q => player.Screen.Contains(q.TxtQuestion)).TxtQuestion;
+            seen[i] = player.Game.Data.questionData.First(q => player.Screen.Contains("txtQuestion: " + q.TxtQuestion + "\n")).TxtQuestion;
             player.Do("tap panelAnswers/0");
         }
         Assert.Equal(20, seen.Distinct().Count());
+        Assert.Contains(seen, text => text.StartsWith("Again: "));
         Assert.Contains("btnTimer/Text: 28:", player.Do("wait 60"));
+        screen = player.Do("wait 1800");
+        Assert.Contains("btnTimer/Text: 00:00", screen);
+        Assert.Contains("panelAnswers/0 #FFFFFF (off)", screen);
     }
 
     [Fact]
@@ -113,9 +118,11 @@ public class PlayTests
         Assert.Contains("panelAnswers/2 #2ECC71 (off)", screen);
         Assert.Contains("txtQuestionCounter: 1/20", player.Do("tap btnPrev"));
         Assert.Contains("btnPrev #FFFFFF (off)", player.Screen);
+        Assert.Contains("panelAnswers/2 #FAFAFA (tap)", player.Screen);
         screen = player.Do("tap btnNext", "tap btnQuit");
         Assert.Contains("txtQuestionCounter: 1/20", screen);
         Assert.Contains("panelAnswers/2 #FAFAFA (tap)", screen);
+        Assert.Contains("txtQuestionCounter: 1/20", player.Do("tap btnPrev"));
     }
 
     [Fact]
@@ -155,7 +162,10 @@ public class PlayTests
         AdmobAds ads = Object.FindObjectOfType<AdmobAds>();
 
         ads.HandleInterstitialFailedToLoad(null, new GoogleMobileAds.Api.AdFailedToLoadEventArgs { Message = "no fill" });
+        Assert.False(ads.interstitialLoaded);
+        ads.ShowInterstitial();
         Assert.True(ads.interstitialLoaded);
+        Assert.DoesNotContain("HandleInterstitialClosed", player.Log);
         ads.HandleOnAdFailedToLoad(null, new GoogleMobileAds.Api.AdFailedToLoadEventArgs { Message = "no fill" });
         Assert.Contains("HandleAdLoaded event received", player.Log);
     }
