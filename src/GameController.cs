@@ -263,8 +263,8 @@ public class GameController : MonoBehaviour
     //Next Question
     public void NextQuestion()
     {
-        // Incremented before the bounds check and rolled back at 843, so the index stays at most
-        // Length-1.
+        // Incremented before the bounds check and rolled back in the else branch, so the index stays
+        // at most Length-1.
         questionIndex++;
         btnPrev.interactable=true;
         // Next stays off until CheckQuestion answers the new question.
