@@ -19,7 +19,7 @@ public class HomeScene : MonoBehaviour
 	SceneController sceneController;
 	DataController dataController;
 
-	int getCurrentScreen;
+	int previousScreen;
 
 	// Use this for initialization
 	void Start ()
@@ -48,8 +48,8 @@ public class HomeScene : MonoBehaviour
 	public void GetCurrentScreen() {
 		// ScreenChange compares against this stored value to decide on the exit animation, and the
 		// value changes only here.
-		getCurrentScreen = screenSwipe.GetComponent<ScreenSwipe> ().CurrentScreen;
-		Debug.Log ("getCurrentScreen " + getCurrentScreen);
+		previousScreen = screenSwipe.GetComponent<ScreenSwipe> ().CurrentScreen;
+		Debug.Log ("getCurrentScreen " + previousScreen);
 	}
 
 	public void ScreenChange() {
@@ -78,7 +78,7 @@ public class HomeScene : MonoBehaviour
 			panelDetail.transform.Find ("panelButtons/btnStart/imgCounter").gameObject.SetActive (false);
 			// Only screens 0 and 4 play animButtonsIn, so the exit animation runs only when
 			// arriving from screen 0 here.
-			if(getCurrentScreen == 0){
+			if(previousScreen == 0){
 				panelDetail.GetComponent<Animation> ().Play ("animButtonsOut");
 			}
 			panelDetail.transform.Find ("panelButtons/btnStart").GetComponent<Button> ().onClick.RemoveAllListeners ();
@@ -107,7 +107,7 @@ public class HomeScene : MonoBehaviour
 			panelDetail.transform.Find ("panelButtons/btnStart/imgCounter").gameObject.SetActive (false);
 			// This follows the same rule as screen 1, animating out only when coming from screen
 			// 4.
-			if(getCurrentScreen == 4){
+			if(previousScreen == 4){
 				panelDetail.GetComponent<Animation> ().Play ("animButtonsOut");
 			}
 			panelDetail.transform.Find ("panelButtons/btnStart").GetComponent<Button> ().onClick.RemoveAllListeners ();
