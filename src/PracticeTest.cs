@@ -167,12 +167,11 @@ public class PracticeTest : MonoBehaviour
                 audioSource.clip = Resources.Load ("SFX/Incorrect", typeof(AudioClip)) as AudioClip;
                 audioSource.Play();
 
-                bool questionList = dataController.dataResults.MissedQuestions.Any(item => item == questions[dataController.dataResults.PracticeTests[dataController.CurrentTest].checkpoint]);
+                bool alreadyMissed = dataController.dataResults.MissedQuestions.Any(item => item == questions[dataController.dataResults.PracticeTests[dataController.CurrentTest].checkpoint]);
 
-                    if(!questionList)
+                    if(!alreadyMissed)
                     {
                         dataController.dataResults.MissedQuestions.Add(questions[dataController.dataResults.PracticeTests[dataController.CurrentTest].checkpoint]);
-                        questionList = false;
                     }
             }
 
