@@ -190,16 +190,16 @@ public class GameController : MonoBehaviour
         }
     }
 
-    public void ShuffleQuestions(QuestionData[] texts)
+    public void ShuffleQuestions(QuestionData[] questions)
     {
-        for (int i = 0; i < texts.Length; i++)
+        for (int i = 0; i < questions.Length; i++)
         {
-            QuestionData temp = texts[i];
+            QuestionData temp = questions[i];
             // Random.Range(int, int) excludes the maximum, so randomIndex falls in [i, Length-1].
             // This is an in-place Fisher–Yates shuffle.
-            int randomIndex = Random.Range(i, texts.Length);
-            texts[i] = texts[randomIndex];
-            texts[randomIndex] = temp;
+            int randomIndex = Random.Range(i, questions.Length);
+            questions[i] = questions[randomIndex];
+            questions[randomIndex] = temp;
         }
     }
 

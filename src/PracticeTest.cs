@@ -110,14 +110,14 @@ public class PracticeTest : MonoBehaviour
         btnQuit.gameObject.SetActive(true);
     }
 
-    public void ShuffleAnswers(Button[] texts)
+    public void ShuffleAnswers(Button[] answerButtons)
     {
-        for (var i = 0; i < texts.Length; i++)
+        for (var i = 0; i < answerButtons.Length; i++)
         {
-            var temp = texts[i];
-            var r = Random.Range(i, texts.Length);
-            texts[i] = texts[r];
-            texts[r] = temp;
+            var temp = answerButtons[i];
+            var randomIndex = Random.Range(i, answerButtons.Length);
+            answerButtons[i] = answerButtons[randomIndex];
+            answerButtons[randomIndex] = temp;
         }
     }
 
