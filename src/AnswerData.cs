@@ -62,8 +62,6 @@ public class AnswerData
     /// </summary>
     public virtual AnswerData Clone()
     {
-        AnswerData answerData = new AnswerData(_txtAnswer, _isCorrect);
-
-        return answerData;
+        return new AnswerData(_txtAnswer, _isCorrect);
     }
 }
